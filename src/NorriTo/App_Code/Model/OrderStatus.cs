@@ -1,0 +1,4 @@
+namespace NorriTo.Model
+{
+    public enum OrderStatus { Unpaid, Paid, Shipped }
+}

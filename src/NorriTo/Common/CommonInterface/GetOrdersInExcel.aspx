@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="GetOrdersInExcel.aspx.cs" Inherits="CommonInterface_GetOrdersInExcel" %>
