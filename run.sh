@@ -1,5 +1,5 @@
 #!/bin/sh
-# 编译替身, 启动 SQL Server 替身, fastcgi 和 nginx (http://127.0.0.1:8080/); 参数: 追加的 .sql
+# 编译替身, 启动 SQL Server 替身, fastcgi 和 nginx; 参数: 追加的 .sql
 set -e
 mkdir -p src/NorriTo/Bin
 mcs -out:stubs/SqlServer.exe -r:System.Data -r:Mono.Data.Sqlite stubs/SqlServer.cs

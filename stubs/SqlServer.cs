@@ -78,7 +78,7 @@ class SqlServer
     /// 应答 PRELOGIN (不加密), LOGIN7, SQL batch 和 RPC (sp_executesql)
     static byte[] Answer(byte type, byte[] m)
     {
-        if (type == 0x12 || type == 0x10) /* PRELOGIN: 不加密; LOGIN7: 排序规则, LOGINACK, DONE */
+        if (type == 0x12 || type == 0x10) /* LOGIN7: 排序规则, LOGINACK, DONE */
         {
             return Hex(type == 0x12 ? "00000B00060100110001FF0E000000000002" : "E3080007050904D0003400AD0A000174000004000B000000FD000000000000000000000000");
         }

@@ -15,7 +15,7 @@ xls="filename=7-$(date +%Y%m%d).xls"
 check excel "$(seen GetOrdersInExcel.aspx)" "$xls Teapot Alice Cups Alice Rice Salt Soap"
 check deadline "$(seen 'GetOrdersInExcel.aspx?command=deadline&time=2026-06-01%2000:00:00')" "$xls Rice"
 check deadline-now "$(seen 'GetOrdersInExcel.aspx?command=deadline')" "$xls Rice Salt"
-check no-shop "$(curl -s -o /dev/null -L -b UserId=9 -w '%{http_code} %{url_effective}' $site/CommonInterface/GetOrdersInExcel.aspx)" "200 $site/ErrorPage/ErrorOperate.aspx"
+check no-shop "$(curl -s -o /dev/null -L -b UserId=9 -w '%{http_code} %{url_effective}\n' "$site/CommonInterface/{PrintOrders,GetOrdersInExcel}.aspx" | uniq)" "200 $site/ErrorPage/ErrorOperate.aspx"
 [ $fail = 0 ] || cat "$log"
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]

@@ -20,6 +20,10 @@ public partial class CommonInterface_PrintOrders : System.Web.UI.Page
     {
         /// 获取店铺编号
         var shopInfo = shop.GetShopByBossId(Profile.UserId);
+        if (shopInfo == null)
+        {
+            Response.Redirect("../ErrorPage/ErrorOperate.aspx");
+        }
         sql = "SELECT [Orders].[OrderId] as [OrderId] ,[UserId] ,[ShopId] ,[OrderTime] ,[ReceiverName] ,[ShipAddr1] ,[ShipAddr2] ,[TotalPrice] ,[AuthorizationNumber] ,[Status] ,[Phone] ,[Quantity] ,[UnitPrice] ,[Name] ,[LineNum] FROM [Orders],[LineItem] WHERE ShopId = " + shopInfo.ShopId 
                     + " and [LineItem].OrderId = [Orders].OrderId and [Status] = " + (int)OrderStatus.Shipped;
         /// 订单信息绑定
