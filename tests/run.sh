@@ -1,5 +1,5 @@
 #!/bin/bash
-# 启动站点, 每项作业检查一次; 最后一行: N passed, N failed
+# 启动站点, 每个功能检查一次; 最后一行: N passed, N failed
 cd "$(dirname "$0")/.."
 log=$(mktemp)
 setsid ./run.sh tests/orders.sql > "$log" 2>&1 &
